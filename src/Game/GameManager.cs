@@ -44,7 +44,7 @@ namespace TALRANIA.Game
 
         private void LoadWaves()
         {
-            
+            waves = Resources.LoadAll<Wave>("Waves/");
         }
 
         [System.Serializable]
