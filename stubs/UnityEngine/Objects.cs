@@ -25,7 +25,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => o != null;
         public override bool Equals(object other) => other is Object o ? this == o : other is null && this == null;
         public override int GetHashCode() => id;
-        public override string ToString() => name;
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object =>
             Engine.Clone(original, parent, null, Quaternion.identity);
@@ -63,8 +62,6 @@ namespace UnityEngine
             foreach (var type in components.Where(c => !typeof(Transform).IsAssignableFrom(c)))
                 AddComponent(type);
         }
-
-        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
