@@ -43,7 +43,6 @@ namespace UnityEngine
         public override int GetHashCode() => HashCode.Combine(x, y);
         public static implicit operator Vector2(Vector2Int v) => new Vector2(v.x, v.y);
 
-        public override string ToString() => $"({x}, {y})";
     }
 
     public struct Vector3
