@@ -103,9 +103,7 @@ namespace UnityEngine
                 foreach (var behaviour in before.SelectMany(g => g.components).OfType<MonoBehaviour>())
                     behaviour.StopAllCoroutines();
             else if (Engine.Live(this))
-                foreach (var g in transform.Tree().Where(g => g.activeInHierarchy).ToList())
-                    foreach (var component in g.components.ToList())
-                        Engine.Wake(component);
+                Engine.WakeTree(this);
         }
     }
 
