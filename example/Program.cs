@@ -1,7 +1,7 @@
 // The start: not one of the game's scripts. It does the engine's part: loads TitleScene and turns each
 // typed command (see Shell) into input and frames, until the input ends or the game quits.
 using System;
-using UnityEditor;
+using UnityEngine;
 
 namespace Example
 {
@@ -11,7 +11,7 @@ namespace Example
         {
             var shell = new Shell();
             string line;
-            while (EditorApplication.isPlaying && (line = Console.ReadLine()) != null)
+            while (Application.isPlaying && (line = Console.ReadLine()) != null)
             {
                 string output = shell.Run(line);
                 if (output.Length > 0)

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using TMPro;
-using UnityEditor;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -22,7 +21,7 @@ namespace Example
         {
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             Scenes.Register();
-            EditorApplication.isPlaying = true;
+            Application.isPlaying = true;
             SceneManager.LoadScene("TitleScene");
             Engine.Step(FrameTime);
         }
@@ -74,7 +73,7 @@ namespace Example
 
         static string Frames(int count)
         {
-            for (int i = 0; i < count && EditorApplication.isPlaying; i++)
+            for (int i = 0; i < count && Application.isPlaying; i++)
                 Engine.Step(FrameTime);
             return "";
         }

@@ -3,7 +3,6 @@ using System.Reflection;
 using TALRANIA.Game;
 using TALRANIA.Game.CommandCenter;
 using TALRANIA.Game.Enemies;
-using UnityEditor;
 using UnityEngine;
 using Xunit;
 
@@ -40,7 +39,7 @@ namespace Tests
                          new[] { "button StartButton", "wait 1.2", "button StartWaveButton", "wait 25", "button QuitButton" } })
             {
                 new Play().Do(commands);
-                Assert.False(EditorApplication.isPlaying);
+                Assert.False(Application.isPlaying);
             }
         }
 

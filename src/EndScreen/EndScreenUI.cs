@@ -1,5 +1,7 @@
 using System.Collections;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -13,7 +15,11 @@ namespace TALRANIA.EndScreen
 
         public void QuitGame()
         {
+#if UNITY_EDITOR
             EditorApplication.isPlaying = false;
+#else
+            Application.Quit();
+#endif
         }
 
         public void SwitchScene(string name)

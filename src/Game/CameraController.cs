@@ -126,7 +126,7 @@ namespace TALRANIA.Game
             goalPos +=  input * moveSpeed * Time.deltaTime;
             // Scrolling up gives positive input, which lowers the size and zooms in.
             goalSize += -zoomInput * zoomSpeed * Time.deltaTime;
-            zoomFactor += zoomInput;
+            zoomFactor -= zoomInput;
 
             // Size is clamped after position, so position limits use the viewport size from before
             // this frame's zoom.

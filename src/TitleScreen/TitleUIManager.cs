@@ -2,7 +2,9 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections; 
 
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 
 namespace TALRANIA.TitleScreen
 {
@@ -19,7 +21,11 @@ namespace TALRANIA.TitleScreen
 
         public void QuitGame()
         {
+#if UNITY_EDITOR
             EditorApplication.isPlaying = false;
+#else
+            Application.Quit();
+#endif
         }
 
         public void SwitchMenu(int index)

@@ -4,7 +4,9 @@ using TALRANIA.Game.Towers;
 using System.Collections;
 using UnityEngine.SceneManagement;
 
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 namespace TALRANIA.UI
 {
     public class UIManager : MonoBehaviour
@@ -63,7 +65,11 @@ namespace TALRANIA.UI
 
         public void QuitGame()
         {
+#if UNITY_EDITOR
             EditorApplication.isPlaying = false;
+#else
+            Application.Quit();
+#endif
         }
 
         IEnumerator Transition(string sceneName)

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine and its UI packages (not their code): buttons, sliders, images, texts,
-// pointer events, and the editor's play mode. Nothing is drawn; the start shows their states as text.
+// and pointer events. Nothing is drawn; the start shows their states as text.
 using System;
 using UnityEngine.Events;
 
@@ -54,14 +54,5 @@ namespace TMPro
     public class TextMeshProUGUI : UnityEngine.Behaviour
     {
         public string text = "";
-    }
-}
-
-namespace UnityEditor
-{
-    public static class EditorApplication
-    {
-        /// <summary>The start sets it; the game sets it false to quit, and the start then ends.</summary>
-        public static bool isPlaying { get; set; }
     }
 }
