@@ -23,7 +23,7 @@ namespace TALRANIA.Game
             Lines = lines;
             Length = Lines.Sum(l => l.Length);
 
-            CaluclateTValues();
+            CalculateTValues();
         }
 
         public bool PositionIsOnTrack(Vector2Int position)
@@ -68,7 +68,7 @@ namespace TALRANIA.Game
         /// Each line gets the share of t equal to its share of the length. For lines of length 2
         /// and 6, the ranges are [0, 0.25) and [0.25, 1).
         /// </summary>
-        private void CaluclateTValues()
+        private void CalculateTValues()
         {
             tValues = new TValues[Lines.Length];
 
