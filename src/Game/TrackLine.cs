@@ -32,8 +32,7 @@ namespace TALRANIA.Game
         { //Check if position is on the line
             // A point lies on the segment when its distances to both ends add up to the length.
             // Only exact sums pass, because Mathf.Epsilon is the smallest float.
-            bool result = Mathf.Abs(Length - (Vector2.Distance(position, StartPosition) + Vector2.Distance(position, EndPosition))) <= Mathf.Epsilon;
-            return result;
+            return Mathf.Abs(Length - (Vector2.Distance(position, StartPosition) + Vector2.Distance(position, EndPosition))) <= Mathf.Epsilon;
         }
 
         public Vector2 Lerp(float t)

@@ -57,7 +57,7 @@ namespace TALRANIA.Game.Towers.Projectiles
         /// </summary>
         private void Explode()
         {
-            GameObject prefab = Instantiate(explosionPrefab, transform.position, explosionPrefab.transform.rotation);
+            Instantiate(explosionPrefab, transform.position, explosionPrefab.transform.rotation);
 
             //Check for all colliders in the area
             Collider2D[] colliders = Physics2D.OverlapCircleAll(transform.position, parentTower.CurrentStats.specialStat, 1 << 8);
